@@ -1,0 +1,18 @@
+/*
+ * Defines ItemTransaction, a MonoBehaviour whose Start and Update do nothing.
+ */
+using UnityEngine;
+public class ItemTransaction : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
