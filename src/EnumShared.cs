@@ -1,6 +1,4 @@
 using Sfs2X.Entities;
-using Sfs2X.Entities.Match;
-using Stores;
 
 public enum F3DFXType
 {

@@ -5,7 +5,7 @@
 using UnityEngine;
 public class GameConfig : object
 {
-	public static TypeRoom roomType = TypeRoom.NullType;
+	public static TypeRoom roomType = TypeRoom.None;
 	public static int gameKind;
 	public static bool isBeKick = false;
 	public const float timeMoveChess = 0.1f;

@@ -94,6 +94,7 @@ public class HomeController : MonoBehaviour
                 break;
             //ADS
             case "WatchADS":
+                Advertisement.Show(CheckADS);
                 break;
             default:
                 return;

@@ -7,7 +7,6 @@
  */
 using DG.Tweening;
 using Sfs2X.Entities.Data;
-using Sfs2X.Entities.Variables;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sfs2X;
 using Sfs2X.Util;
-using Sfs2X.Logging;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Services.Common;
 using Sfs2X.Entities.Data;
 using System.Collections.Generic;
 using UnityEngine;

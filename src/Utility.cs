@@ -218,8 +218,3 @@ public class Utility
     }
 
 }
-public enum TypeNotify
-{
-    Simpe,
-    Link
-}
