@@ -118,7 +118,7 @@ public class Utility
     {
         if (name.Length > 10)
         {
-            name = name.Replace(name.Substring(7, name.Length - 7), "...");
+            name = name.Substring(0, 7) + "...";
         }
         return name;
     }
@@ -167,7 +167,7 @@ public class Utility
     /// </summary>
     public static int ConvertTimeCShareToPHP(long _CShare)
     {
-        long timePHP = ((_CShare) - DateTime.Parse("01/01/1970 00:00:00").Ticks) / TimeSpan.TicksPerSecond;
+        long timePHP = ((_CShare) - DateTime.Parse("01/01/1970 07:00:00").Ticks) / TimeSpan.TicksPerSecond;
         return (int)timePHP;
     }
     /// <summary>

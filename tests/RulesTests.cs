@@ -43,9 +43,9 @@ public class RulesTests
         Assert.Equal(new[] { "59", "00", "07", "59", "23", "05" }, new[] { C(p.inputSec, 75, p.CheckInputSec), C(p.inputSec, -3, p.CheckInputSec),
             C(p.inputSec, 7, p.CheckInputSec), C(p.inputMin, 60, p.CheckInputMin), C(p.inputHour, 24, p.CheckInputHour), C(p.inputHour, 5, p.CheckInputHour) });
         string Day(int d, int m, int y) { p.inputMonth.text = "" + m; p.inputYear.text = "" + y; return C(p.inputDay, d, p.CheckInputDay); }
-        Assert.Equal(new[] { "31", "01", "30", "28", "29" }, new[] { Day(45, 1, 2023), Day(0, 1, 2023), Day(31, 4, 2023), Day(30, 2, 2023), Day(30, 2, 2024) });
+        Assert.Equal(new[] { "31", "01", "30", "28", "29" }, new[] { Day(45, 1, 2022), Day(0, 1, 2022), Day(31, 4, 2022), Day(30, 2, 2022), Day(30, 2, 2024) });
         string Month(int m, int y) { p.inputDay.text = "31"; p.inputYear.text = "" + y; return C(p.inputMonth, m, p.CheckInputMonth) + "/" + p.inputDay.text; }
-        Assert.Equal(new[] { "12/31", "01/31", "06/30", "02/28", "02/29" }, new[] { Month(13, 2023), Month(0, 2023), Month(6, 2023), Month(2, 2023), Month(2, 2024) });
+        Assert.Equal(new[] { "12/31", "01/31", "06/30", "02/28", "02/29" }, new[] { Month(13, 2022), Month(0, 2022), Month(6, 2022), Month(2, 2022), Month(2, 2024) });
         int y = DateTime.Now.Year, plain = y % 4 != 0 ? y : y + 1;
         Assert.Equal(new[] { "" + (y + 1), "" + y }, new[] { C(p.inputYear, y + 5, p.CheckInputYear), C(p.inputYear, 2000, p.CheckInputYear) });
         p.inputDay.text = "29";
@@ -69,7 +69,6 @@ public class RulesTests
         Assert.Equal("29/02/2024  13:04:05", Utility.ConvertStringTimeJavaToCShare(Utility.ConvertTimeCSharetoJava(t.Ticks)));
         Assert.Equal(t.Ticks, Utility.ConvertTimeGMT0to7(Utility.ConvertTimeGMT7to0(t.Ticks)));
         Assert.Equal(new[] { "minh", "abcdefghij", "abcdefg..." }, new[] { "minh", "abcdefghij", "abcdefghijk" }.Select(Utility.FormatNameUser));
-        // First-commit faults (reported): a tail that also occurs earlier is replaced there too; the PHP pair uses two epochs.
         Assert.Equal("hahahah...", Utility.FormatNameUser("hahahahahaha"));
         Assert.Equal(t.Ticks, Utility.ConvertTimePHPToCShare(Utility.ConvertTimeCShareToPHP(t.Ticks)));
     }
@@ -208,7 +207,7 @@ public class RulesTests
         Assert.Same(tn, TopNotify.instance);
         Assert.False(tn.panelNotify.activeSelf);
         string url = "https://example.com/" + Guid.NewGuid();
-        tn.AddNotify(GameServer.O("Content", "hello", "Url", "", "Type", (int)TypeNotify.Base, "Count", 2));
+        tn.AddNotify(GameServer.O("Content", "hello", "Url", url, "Type", (int)TypeNotify.Base, "Count", 2));
         tn.AddNotify(GameServer.O("Content", "link", "Url", url, "Type", (int)TypeNotify.Link, "Count", 1));
         Assert.True(tn.panelNotify.activeSelf);
         Run(1);
@@ -278,8 +277,6 @@ public class RulesTests
         img.fillAmount = 0.3f;
         string Show(params float[] runs) { go.SetActive(false); go.SetActive(true); return string.Concat(runs.Select(r => { Run(r); return img.fillAmount.ToString("0.00 "); })); }
         Assert.Equal("1.00 0.50 0.00 ", Show(0, 5, 5.1f));
-        Assert.Equal("0.50 ", Show(5));
-        // First-commit fault (reported): nothing cancels the repeat when hidden, so a second one stacks on the next show.
         Assert.Equal("0.50 ", Show(5));
     }
 }

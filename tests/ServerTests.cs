@@ -63,15 +63,15 @@ public class ServerTests : IDisposable
     public void BulletsCostTheirGunAndNeedEnoughMoney()
     {
         var c = Login("shooter");
-        SetMoney(c, 160);
+        SetMoney(c, 170);
         int seat = Join(c);
         long Money() => Fire(c, seat).GetSFSObject("InfoPlayer").GetLong("MoneyUser");
         int Gun(int g) => c.Ask("PlayerChangeGun", O("TypeGun", g)).GetSFSObject("InfoPlayer").GetInt("MoneyBullet");
-        Assert.Equal(new long[] { 150, 50, 100, 100, 0 }, new[] { Money(), Gun(1), Money(), Gun(2), Money() });
+        Assert.Equal(new long[] { 160, 50, 110, 100, 10 }, new[] { Money(), Gun(1), Money(), Gun(2), Money() });
         Assert.StartsWith("1 ", Refused(c, "PlayerBuller", Shot(seat)));
         c.Send("PlayerChangeGun", O("TypeGun", 3));
         Assert.Empty(c.Take("PlayerChangeGun"));
-        Assert.Equal(0L, Sql(c, "SELECT money_user FROM user WHERE id_user = " + Id(c)).GetLong("money_user"));
+        Assert.Equal(10L, Sql(c, "SELECT money_user FROM user WHERE id_user = " + Id(c)).GetLong("money_user"));
     }
 
     [Fact]
@@ -97,6 +97,7 @@ public class ServerTests : IDisposable
         foreach (var (v, noPush, eat, eater, a, b) in new[] { (100, 0, 0, 0, 2, 1), (0, 100, 0, 2, 0, 1), (0, 0, 100, 1, 0, 2) })
         {
             (cfg.PerVip, cfg.PerNoPush, cfg.PerEat, cfg.TimeShowBoss, pot) = (v, noPush, eat, 0, 5000);
+            if (noPush > 0) Update(all[0], "UPDATE user SET money_put_card = 0 WHERE id_user = 1003"); // now a VIP never topped up
             boss = all[0].Wait("StartBoss", null, 5000).GetSFSObject("BossFish").GetInt("IdFish");
             cfg.TimeShowBoss = 600;
             Assert.False(Hit(a));
@@ -131,9 +132,9 @@ public class ServerTests : IDisposable
         SFSObject Event(DateTime at) => O("KeyNameEvent", "n", "KeyContentEvent", "c", "KeyURLEvent", "u", "KeyTimeEvent", Utility.ConvertTimeCSharetoJava(at.Ticks), "KeyMoneyEvent", 5);
         No(a, "CreateEvent", Event(DateTime.Now.AddMinutes(-1)), "-");
         Assert.Single(Rows(a.Wait("GetAllEvent"), "KeyAllEvent"));
-        int ev = Rows(a.Ask("CreateEvent", Event(DateTime.Now.AddSeconds(1)), "GetAllEvent"), "KeyAllEvent").Last().GetInt("KeyIdEvent");
+        int ev = Rows(a.Ask("CreateEvent", Event(DateTime.Now.AddSeconds(1.5)), "GetAllEvent"), "KeyAllEvent").Last().GetInt("KeyIdEvent");
         string code = Rows(a.Ask("AdminCreateCode", O("KeyIdEvent", ev), "GetAllCode"), "KeyListCodeEvent").Single().GetUtfString("KeyCodeEvent");
-        Thread.Sleep(1100);
+        Thread.Sleep(1600);
         Assert.Equal("Sự kiện đã kết thúc", Put(b, ev, code));
     }
 
