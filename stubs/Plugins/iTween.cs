@@ -6,7 +6,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeOutQuad, easeOutExpo, easeOutBack }
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none }
     enum Kind { MoveTo, MoveBy, ScaleTo, ScaleFrom, Punch, ColorTo }
 
     Kind kind;

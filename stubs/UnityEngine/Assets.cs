@@ -61,10 +61,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        internal Sprite(string name, Texture2D texture, Rect rect) { this.name = name; this.texture = texture; this.rect = rect; }
+        internal Sprite(string name, Texture2D texture) { this.name = name; this.texture = texture; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite(texture?.name, texture, rect);
+            new Sprite(texture?.name, texture);
     }
 
     public class WWW : CustomYieldInstruction
@@ -98,7 +97,7 @@ namespace UnityEngine
                     var tex = ext == ".png" ? Texture2D.FromPng(File.ReadAllBytes(file)) : null;
                     tex ??= new Texture2D(1, 1);
                     tex.name = name;
-                    o = new Sprite(name, tex, new Rect(0, 0, tex.width, tex.height));
+                    o = new Sprite(name, tex);
                 }
                 cache[file] = o;
             }
@@ -112,7 +111,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path) && !f.EndsWith(".meta"))
                 .OrderBy(f => f, StringComparer.Ordinal).Select(f => Asset(f, systemTypeInstance)).FirstOrDefault(a => a != null);
         }
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             var dir = Path.Combine(root, path);

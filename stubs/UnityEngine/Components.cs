@@ -26,9 +26,8 @@ namespace UnityEngine
         public bool isPlaying => playing && clip != null && (loop || Time.time - started < clip.length / Math.Max(Math.Abs(pitch), 0.01f));
         public void Play() { playing = true; started = Time.time; }
         public void Stop() => playing = false;
-        // Stand-in: no sound; the last clip played this way is kept.
-        public static AudioClip lastClipAtPoint { get; private set; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => lastClipAtPoint = clip;
+        // Stand-in: no sound.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
     public class Animator : Behaviour

@@ -114,7 +114,7 @@ namespace UnityEngine
         static string Arg(string[] a, int i) => i < a.Length ? a[i] : throw new Fail("missing argument " + i + " of " + a[0]);
         static float Num(string s) => float.Parse(s, NumberStyles.Float, inv);
 
-        // The text after the first n words of the line.
+        // The text after the first n words of the line and the one space that follows them.
         static string Rest(string line, int n)
         {
             int i = 0;
@@ -179,7 +179,7 @@ namespace UnityEngine
 
         static void Pointer(string cmd, GameObject go)
         {
-            var e = new PointerEventData { position = Input.mousePosition, pointerEnter = go, pointerPress = go };
+            var e = new PointerEventData();
             int n = 0;
             foreach (var c in go.GetComponents<Component>())
             {
@@ -289,7 +289,7 @@ namespace UnityEngine
         }
 
         // The screen: every active object with a UI or sprite component, in hierarchy order; with an object,
-        // that object and everything under it, inactive ones marked.
+        // that object and what is under it with a UI or sprite component, inactive ones marked.
         void Show(GameObject root)
         {
             int n = 0;

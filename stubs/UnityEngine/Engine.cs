@@ -389,7 +389,7 @@ namespace UnityEngine
                     else if (typeof(Transform).IsAssignableFrom(ft)) v = Child(c, f.Name);
                     else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(Object).Assembly && !ft.IsAbstract)
                         v = Child(c, f.Name).gameObject.AddComponent(ft);
-                    else if (ft == typeof(Sprite)) v = new Sprite(f.Name, new Texture2D(100, 100) { name = f.Name }, new Rect(0, 0, 100, 100));
+                    else if (ft == typeof(Sprite)) v = new Sprite(f.Name, new Texture2D(100, 100) { name = f.Name });
                     else if (ft == typeof(AudioClip)) v = AudioClip.Create(f.Name, 44100, 1, 44100, false);
                     if (v != null) f.SetValue(c, v);
                 }

@@ -43,7 +43,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) => calls.Add(a);
-        public void RemoveListener(UnityAction a) => calls.Remove(a);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { InvokePersistent(new object[0]); foreach (var a in calls.ToArray()) a(); }
     }
@@ -52,9 +51,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> a) => calls.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg) { InvokePersistent(new object[] { arg }); foreach (var a in calls.ToArray()) a(arg); }
     }
 }

@@ -28,13 +28,7 @@ namespace UnityEngine
     }
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow
-    }
+    public enum KeyCode { Return = 13, Escape = 27 }
 
     public static class Input
     {
@@ -90,10 +84,7 @@ namespace UnityEngine
         static string Unescape(string s) => System.Text.RegularExpressions.Regex.Unescape(s);
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Prefs[key] = value.ToString(); Save(); }
-        public static void SetString(string key, string value) { Prefs[key] = value ?? ""; Save(); }
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void Save() => File.WriteAllLines(FilePath, Prefs.Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
     }
 }

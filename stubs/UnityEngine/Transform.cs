@@ -61,7 +61,6 @@ namespace UnityEngine
             get => parentT == null ? m_LocalRotation : parentT.rotation * m_LocalRotation;
             set => m_LocalRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? m_LocalScale : Vector3.Scale(parentT.lossyScale, m_LocalScale);
         public Vector3 up => rotation * Vector3.up;
         public Vector3 TransformPoint(Vector3 p)

@@ -74,9 +74,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1;
@@ -84,7 +82,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         static readonly Regex tags = new Regex(@"</?(b|i|size|color|material|quad)(=[^>]*)?>");
         [SerializeField] string m_Text = "";
@@ -146,7 +144,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         [SerializeField] int m_Value;
@@ -183,7 +180,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_UseGraphicAlpha = true;
         public Color effectColor { get => m_EffectColor; set { m_EffectColor = value; Dirty(); } }
         public Vector2 effectDistance { get => m_EffectDistance; set { m_EffectDistance = value; Dirty(); } }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set { m_UseGraphicAlpha = value; Dirty(); } }
 
         public override void ModifyMesh(VertexHelper vh)
         {
@@ -195,7 +191,7 @@ namespace UnityEngine.UI
         }
 
         // Appends unshifted copies of [start, end), then moves the vertices in [start, end) by (x, y) in color
-        // (its alpha scaled by the vertex's own when useGraphicAlpha).
+        // (its alpha scaled by the vertex's own when m_UseGraphicAlpha).
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
         {
             for (int i = start; i < end; i++)
