@@ -119,7 +119,6 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (args == null) { Destroy(this); return; } // a copy made by Instantiate carries no tween
         elapsed += Time.deltaTime;
         if (elapsed < delay) return;
         if (!running) Begin();

@@ -60,10 +60,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        internal Sprite(string name, Texture2D texture) { this.name = name; this.texture = texture; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite(texture?.name, texture);
+        internal Sprite(string name) { this.name = name; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite(texture?.name);
     }
 
     public class WWW : CustomYieldInstruction
@@ -92,16 +90,9 @@ namespace UnityEngine
             {
                 var name = Path.GetFileNameWithoutExtension(file);
                 var ext = Path.GetExtension(file).ToLowerInvariant();
-                if (ext == ".png" || ext == ".jpg")
-                {
-                    var tex = ext == ".png" ? Texture2D.FromPng(File.ReadAllBytes(file)) : null;
-                    tex ??= new Texture2D(1, 1);
-                    tex.name = name;
-                    o = new Sprite(name, tex);
-                }
+                if (ext == ".png" || ext == ".jpg") o = new Sprite(name);
                 cache[file] = o;
             }
-            if (o is Sprite s && type == typeof(Texture2D)) return s.texture;
             return o != null && type.IsInstanceOfType(o) ? o : null;
         }
         public static Object Load(string path, Type systemTypeInstance)

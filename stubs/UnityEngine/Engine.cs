@@ -291,7 +291,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object orig, Transform parent, (Vector3 pos, Quaternion rot)? at)
+        internal static Object Clone(Object orig, (Vector3 pos, Quaternion rot)? at)
         {
             if (orig == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcRoot = orig as GameObject ?? (orig as Component)?.gameObject;
@@ -319,8 +319,7 @@ namespace UnityEngine
                 foreach (var (s, d) in pairs) CopyFields(s, d, map);
                 var root = ((GameObject)map[srcRoot]).transform;
                 var src = srcRoot.transform;
-                if (parent != null) { root.parentT = parent; parent.children.Add(root); }
-                else { root.localPosition = at?.pos ?? src.position; root.localRotation = at?.rot ?? src.rotation; root.localScale = src.lossyScale; }
+                root.localPosition = at?.pos ?? src.position; root.localRotation = at?.rot ?? src.rotation; root.localScale = src.lossyScale;
             }
             finally { quiet--; }
             WakeTree(((GameObject)map[srcRoot]).transform);
@@ -389,7 +388,7 @@ namespace UnityEngine
                     else if (typeof(Transform).IsAssignableFrom(ft)) v = Child(c, f.Name);
                     else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(Object).Assembly && !ft.IsAbstract)
                         v = Child(c, f.Name).gameObject.AddComponent(ft);
-                    else if (ft == typeof(Sprite)) v = new Sprite(f.Name, new Texture2D(100, 100) { name = f.Name });
+                    else if (ft == typeof(Sprite)) v = new Sprite(f.Name);
                     else if (ft == typeof(AudioClip)) v = AudioClip.Create(f.Name, 44100, 1, 44100, false);
                     if (v != null) f.SetValue(c, v);
                 }

@@ -50,7 +50,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void Invoke(T0 arg) { InvokePersistent(new object[] { arg }); foreach (var a in calls.ToArray()) a(arg); }
+        public void Invoke(T0 arg) => InvokePersistent(new object[] { arg });
     }
 }

@@ -23,8 +23,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Dead(o);
         internal Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.name = name + "(Clone)"; return o; }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, (position, rotation));
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, (position, rotation));
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object obj) => Engine.DontDestroy(obj);
