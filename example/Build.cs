@@ -110,6 +110,45 @@ public static class Build
         return a;
     }
 
+    // The shop (Home and GamePlay): products that pop in, for the server's ids, and the card top-up form; IAPManager
+    // pays the orders.
+    public static Purchase Shop(Transform parent)
+    {
+        new GameObject("IAPManager").AddComponent<IAPManager>();
+        var pu = Obj("Shop", parent).AddComponent<Purchase>();
+        var pp = (pu.panelPurchase = Obj("panelPurchase", pu.transform, false)).transform;
+        var pr = Obj("Products", pp);
+        pr.AddComponent<EffectScale>();
+        foreach (var (id, label) in new[] { ("coin_20k", "20.000 xu"), ("coin_50k", "55.000 xu"), ("coin_100k", "120.000 xu") })
+            Btn(id, pr.transform, pu, "OnClickBuyIAP", label, id);
+        FillAt(pu, pp);
+        Btn("ButtonCharging", pp, pu, "OnClickChargingCard", "Nạp thẻ");
+        Btn("ButtonClose", pp, pu, "OnClickClose", "Đóng");
+        return pu;
+    }
+
+    // Notices (Home and GamePlay): top banner (its text is a button), toast, 10-second notice with a draining timer,
+    // and the dispatcher with its dialog.
+    public static NotificationManager Notices(Transform parent)
+    {
+        var tn = Obj("TopNotify", parent).AddComponent<TopNotify>();
+        tn.textContent = Text("textContent", (tn.panelNotify = Obj("panelNotify", tn.transform)).transform);
+        tn.textContent.gameObject.AddComponent<Button>().onClick.AddPersistentListener(tn, "OnClickNotify");
+        var to = Obj("Toast", parent).AddComponent<Toast>();
+        FillAt(to, (to.panelToast = Obj("panelToast", to.transform, false)).transform);
+        var nc = Obj("Notify", parent).AddComponent<NotificationController>();
+        nc.prefNotify = Obj("prefNotify", nc.transform, false);
+        var np = (nc.panelNotify = Obj("panelNotify", nc.transform, false)).transform;
+        FillAt(nc, np);
+        nc.btnCancel.onClick.AddPersistentListener(nc, "CloseNotify");
+        Obj("Timer", np).AddComponent<Image>().gameObject.AddComponent<EffectTimeDown>();
+        var nm = Obj("Notification", parent).AddComponent<NotificationManager>();
+        nm.toast = to;
+        nm.notify = nc;
+        nm.alertDialog = Alert(parent);
+        return nm;
+    }
+
     public static LoadingController Loading(Transform parent)
     {
         var l = Obj("Loading", parent).AddComponent<LoadingController>();

@@ -154,26 +154,9 @@ public static class GamePlayScene
 
         B.Btn("ButtonLeave", c, gm, "LeaveRoom", "Thoát");
 
-        // Notices and the shop they reach (out of money opens it), as in Home.
-        var tn = C<TopNotify>("TopNotify", c);
-        tn.textContent = B.Text("textContent", (tn.panelNotify = B.Obj("panelNotify", tn.transform)).transform);
-        tn.textContent.gameObject.AddComponent<Button>().onClick.AddPersistentListener(tn, "OnClickNotify");
-        var pu = C<Purchase>("Shop", c);
-        var pp = (pu.panelPurchase = B.Obj("panelPurchase", pu.transform, false)).transform;
-        foreach (var id in new[] { "coin_20k", "coin_50k", "coin_100k" }) B.Btn(id, pp, pu, "OnClickBuyIAP", id, id);
-        B.FillAt(pu, pp);
-        B.Btn("ButtonCharging", pp, pu, "OnClickChargingCard", "Nạp thẻ");
-        B.Btn("ButtonClose", pp, pu, "OnClickClose", "Đóng");
-        C<IAPManager>("IAPManager", null);
-        var to = C<Toast>("Toast", c);
-        B.FillAt(to, (to.panelToast = B.Obj("panelToast", to.transform, false)).transform);
-        var nc = C<NotificationController>("Notify", c);
-        nc.prefNotify = B.Obj("prefNotify", nc.transform, false);
-        B.FillAt(nc, (nc.panelNotify = B.Obj("panelNotify", nc.transform, false)).transform);
-        nc.btnCancel.onClick.AddPersistentListener(nc, "CloseNotify");
-        var nm = C<NotificationManager>("Notification", c);
-        nm.toast = to; nm.notify = nc;
-        nm.alertDialog = B.Alert(c);
+        // The shop and the notices that reach it (out of money opens it), as in Home.
+        B.Shop(c);
+        B.Notices(c);
         B.Loading(c);
     }
 

@@ -10,7 +10,6 @@ public static class HomeScene
     {
         B.MainCamera();
         new GameObject("SmartFoxConnection").AddComponent<SmartFoxConnection>(); // the Login one is kept; this one stands down
-        new GameObject("IAPManager").AddComponent<IAPManager>();
         var c = B.Obj("Canvas").transform;
 
         // header (name, money, ID, avatar) under a gradient bar with an outlined gradient title; the menu
@@ -58,16 +57,7 @@ public static class HomeScene
         rk.parentRank = B.Obj("parentRank", (rk.panelRanking = B.Obj("panelRanking", rk.transform, false)).transform).transform;
         B.Btn("ButtonClose", rk.panelRanking.transform, rk, "OnClickClose", "Đóng");
 
-        // shop: products pop in (EffectScale), then the card top-up form
-        var pu = B.Obj("Shop", c).AddComponent<Purchase>();
-        var pp = (pu.panelPurchase = B.Obj("panelPurchase", pu.transform, false)).transform;
-        var pr = B.Obj("Products", pp);
-        pr.AddComponent<EffectScale>();
-        foreach (var (id, label) in new[] { ("coin_20k", "20.000 xu"), ("coin_50k", "55.000 xu"), ("coin_100k", "120.000 xu") })
-            B.Btn(id, pr.transform, pu, "OnClickBuyIAP", label, id);
-        B.FillAt(pu, pp);
-        B.Btn("ButtonCharging", pp, pu, "OnClickChargingCard", "Nạp thẻ");
-        B.Btn("ButtonClose", pp, pu, "OnClickClose", "Đóng");
+        B.Shop(c);
 
         var rw = B.Obj("Reward", c).AddComponent<RewardController>();
         var rp = (rw.panelReward = B.Obj("panelReward", rw.transform, false)).transform;
@@ -87,23 +77,8 @@ public static class HomeScene
         B.Btn("ButtonClose", ro.transform, ro.gameObject, "SetActive", "Đóng", false);
         StandIn.Fill(ro);
 
-        // notices: top banner (its text is a button), toast, 10-second notice with a draining timer, dispatcher
-        var tn = B.Obj("TopNotify", c).AddComponent<TopNotify>();
-        tn.textContent = B.Text("textContent", (tn.panelNotify = B.Obj("panelNotify", tn.transform)).transform);
-        tn.textContent.gameObject.AddComponent<Button>().onClick.AddPersistentListener(tn, "OnClickNotify");
-        var to = B.Obj("Toast", c).AddComponent<Toast>();
-        B.FillAt(to, (to.panelToast = B.Obj("panelToast", to.transform, false)).transform);
-        var nc = B.Obj("Notify", c).AddComponent<NotificationController>();
-        nc.prefNotify = B.Obj("prefNotify", nc.transform, false);
-        var np = (nc.panelNotify = B.Obj("panelNotify", nc.transform, false)).transform;
-        B.FillAt(nc, np);
-        B.Obj("Timer", np).AddComponent<Image>().gameObject.AddComponent<EffectTimeDown>();
-        var nm = B.Obj("Notification", c).AddComponent<NotificationManager>();
-        nm.toast = to;
-        nm.notify = nc;
-
         Admin(c);
-        nm.alertDialog = B.Alert(c);
+        B.Notices(c);
         B.Loading(c);
     }
 
