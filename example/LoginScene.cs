@@ -1,4 +1,5 @@
-// The Login scene: settings, sound and the connection (both kept across scenes), the name field and login button, dialogs.
+// The Login scene: settings, sound and the connection (both kept across scenes), the sound and music switches, the name
+// field and login button, dialogs.
 using System.Collections.Generic;
 using UnityEngine;
 using B = global::Build;
@@ -9,6 +10,7 @@ public static class LoginScene
     {
         B.MainCamera();
         new GameObject("SetConfigGame").AddComponent<SetConfigGame>();
+        var kept = GameObject.Find("SoundManager"); // from an earlier load; the scene's new copy destroys itself on waking
         var sm = B.Add<SoundManager>("SoundManager");
         sm.shortSources = new List<AudioSource>();
         for (int i = 0; i < 3; i++) sm.shortSources.Add(B.Obj("shortSource" + i, sm.transform).AddComponent<AudioSource>());
@@ -18,6 +20,10 @@ public static class LoginScene
         new GameObject("SmartFoxConnection").AddComponent<SmartFoxConnection>();
         var c = B.Obj("Canvas").transform;
         B.Text("Title", c, "BẮN CÁ");
+        // The switches show the saved values (SoundManager keeps them in PlayerPrefs) and set the kept SoundManager's.
+        var target = kept != null ? kept.GetComponent<SoundManager>() : sm;
+        B.Toggle("ToggleSound", c, target, "set_OnSound").isOn = PlayerPrefs.GetInt("KeyEnableSound", 1) == 1;
+        B.Toggle("ToggleMusic", c, target, "set_OnMusic").isOn = PlayerPrefs.GetInt("KeyEnableMusic", 1) == 1;
         var lc = B.Obj("Login", c).AddComponent<LoginController>();
         lc.inputName = B.Input("inputName", lc.transform);
         B.Btn("ButtonLogin", lc.transform, lc, "OnClickLogin", "Đăng nhập");

@@ -99,6 +99,7 @@ public class LoginController : MonoBehaviour
         user.UserName = data.GetUtfString(KeyParam.LOGIN_NAME_USER);
         user.Money = data.GetLong(KeyParam.MONEY_USER);
         user.UrlAvatar = data.GetUtfString(KeyParam.LOGIN_AVATAR_URL);
+        user.NumAds = data.GetInt("NumAds");
         Global.userLogin = user;
         Global.moneyDailyBonus = data.GetInt(KeyParam.MONEY_ADD_LOGIN);
         Global.loginCountConsecutive = data.GetInt(KeyParam.CONSECUTIVE_LOGIN);

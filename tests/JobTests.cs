@@ -150,6 +150,14 @@ public class JobTests : IDisposable
         Assert.Contains("[ad] finished", Log);
         Run("click Canvas/Home/Menu/ButtonAds");
         See(A + "/txtContent", "Số tiền bạn phải nhỏ hơn 10000");
+        // five ads today and under 10.000 again: the next login greys the button and the client refuses by itself
+        Raw("bob").Ask("UpdateDB", O("sql", "UPDATE user SET num_ads = 5, money_user = 5000 WHERE name_user = 'lan'", "TypeRequest", "t"));
+        Run("scene Login", "wait 0.1", "type Canvas/Login/inputName lan", "click Canvas/Login/ButtonLogin");
+        See(H + "Menu/ButtonAds", "image none #808080FF");
+        Run("click Canvas/Home/Menu/ButtonAds");
+        See(A + "/txtContent", "Bạn đã xem quá 5 lần trong ngày");
+        Thread.Sleep(300);
+        See(A + "/txtTitle", "\"Thông báo\""); // the server's notice would be titled Quảng cáo
     }
 
     [Fact]
@@ -426,11 +434,14 @@ public class JobTests : IDisposable
         Run("wait 0.1");
         Assert.StartsWith("music", SoundManager.Instance.musicSource.clip.name);
         Assert.True(SoundManager.Instance.musicSource.isPlaying);
-        Run("call SoundManager.set_OnMusic off");
+        Run("set Canvas/ToggleMusic off", "set Canvas/ToggleSound off");
+        Assert.False(SoundManager.Instance.musicSource.isPlaying);
         StandIn.Reset(); // a new run: only the saved settings are left
         Start();
         Run("wait 0.1");
         Assert.False(SoundManager.Instance.musicSource.isPlaying);
+        Assert.Matches("ToggleSound toggle off\n.*ToggleMusic toggle off", Run("show Canvas/ToggleSound", "show Canvas/ToggleMusic"));
+        Run("set Canvas/ToggleSound on");
         Join();
         var heard = new HashSet<string>();
         bool Heard(string c) { foreach (var a in SoundManager.Instance.shortSources) if (a.isPlaying) heard.Add(a.clip.name); return heard.Contains(c); }
