@@ -264,7 +264,7 @@ public partial class GameServer
         c.Avatar = u.GetUtfString("url_avatar");
         var data = O("IdUser", id, "LoginNameUser", c.Name, "MoneyUser", u.GetLong("money_user"), "LoginAvatarUrl", c.Avatar,
             "MoneyAddLogin", bonus, "CountConsecutive", cons, "IsActivePushCard", cfg.PushCard, "IsActiveIAP", cfg.IAP, "IsActiveGetCard", cfg.GetCard,
-            "NumAds", u.GetInt("ads_day") == day ? u.GetInt("num_ads") : 0);
+            "NumAds", AdsToday(u));
         Send(c, O("c", "login", "id", id, "name", c.Name, "p", data));
         Log("login " + c.Name + " (" + id + ")");
     }

@@ -51,6 +51,9 @@ public partial class GameServer
         rewards.Add(new Reward { Id = ++rewardIds, User = 1002, Name = "lan", Card = "Mobifone 20.000", Money = 20000 });
     }
 
+    // The ads the user has seen today (the count of an earlier day is stale).
+    static int AdsToday(SFSObject u) => u.GetInt("ads_day") == Today ? u.GetInt("num_ads") : 0;
+
     bool LobbyCmd(Client c, string cmd, SFSObject p)
     {
         switch (cmd)
@@ -59,7 +62,7 @@ public partial class GameServer
             case "WatchADSComple":
                 {
                     var u = UserRow(c.Id);
-                    int seen = u.GetInt("ads_day") == Today ? u.GetInt("num_ads") : 0;
+                    int seen = AdsToday(u);
                     if (seen >= AdsPerDay) Notice(c, 0, "Quảng cáo", "Bạn đã xem quá " + AdsPerDay + " lần trong ngày");
                     else if (cmd == "WatchADSComple")
                     {
