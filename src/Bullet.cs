@@ -15,10 +15,12 @@ public class Bullet : MonoBehaviour {
 	public Player player;
 	public  float speedBullet = 9f;
 	int colliderNumber;
+	bool hitFish;
 	public GameObject objNet;
 	public void SetInforBullet(int _idBuller,int _typeBuller, Player _player)
 	{
 		this.idBullet = _idBuller;
+		this.typeBullet = _typeBuller;
 		this.player = _player;
 	}
 	void Start()
@@ -38,15 +40,17 @@ public class Bullet : MonoBehaviour {
 		// contact destroys the bullet.
 		if(colliderNumber < 3)
 		{
-			if (other.gameObject.tag == "fish" || other.gameObject.tag == "fishBoss")
+			if (!hitFish && (other.gameObject.tag == "fish" || other.gameObject.tag == "fishBoss"))
 			{
+				hitFish = true;
 				Showparticle();
 				Fish fish = other.GetComponent<Fish>();
 				SFSResponse.PlayerShootFish(this, fish);
 				fish.EffectShootFish();
 
 				// Destroy is deferred to the end of the frame, so the border checks below still
-				// run during this call.
+				// run during this call, and hitFish keeps a second fish entered in the same step
+				// from being reported.
 				Destroy(this.gameObject);
 			}
 			if (other.tag == "borderLeft" || other.tag == "borderRight")

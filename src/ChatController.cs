@@ -143,7 +143,7 @@ public class ChatController : MonoBehaviour
         if (isEmotion)
         {
             Sprite spr = Resources.Load("Chat/EmotionChat/" + message, typeof(Sprite)) as Sprite;
-            playerChats[orderChat].ChatEmotion(spr);
+            (orderChat == -1 ? playerOrder : playerChats[orderChat]).ChatEmotion(spr);
         }
         else
         {

@@ -18,6 +18,7 @@ public class EffectTimeDown : MonoBehaviour
     void OnEnable()
     {
         img.fillAmount = 1;
+        CancelInvoke("TimeDownInvoke");
         InvokeRepeating("TimeDownInvoke", 0.025f, 0.025f);
     }
 

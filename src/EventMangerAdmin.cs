@@ -45,7 +45,7 @@ public class EventMangerAdmin : MonoBehaviour
     public void OnClickCreateEvent()
     {
         if (inputNameEvent.text.Equals(string.Empty) || inputContentEvent.text.Equals(string.Empty) || inputUrlEvent.text.Equals(string.Empty)
-            || inputMoneyBonus.text.Equals(string.Empty))
+            || !Int32.TryParse(inputMoneyBonus.text, out int moneyBonus))
         {
             AlertDialog.Instance.ShowAlerDialog("Nhập chưa đầy đủ thông tin");
             return;
@@ -60,7 +60,7 @@ public class EventMangerAdmin : MonoBehaviour
         obj.PutUtfString("KeyContentEvent", inputContentEvent.text);
         obj.PutUtfString("KeyURLEvent", inputUrlEvent.text);
         obj.PutLong("KeyTimeEvent", Utility.ConvertTimeCSharetoJava(timePicker.TimeTick));
-        obj.PutInt("KeyMoneyEvent", Int32.Parse(inputMoneyBonus.text));
+        obj.PutInt("KeyMoneyEvent", moneyBonus);
         SmartFoxConnection.SendReadyMsg("CreateEvent", obj);
     }
     //get all event

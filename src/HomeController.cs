@@ -254,7 +254,11 @@ public class HomeController : MonoBehaviour
     public void OnRatingApp()
     {
         string url = string.Empty;
+#if UNITY_IOS
+        url = iOSRatingURI.Replace("{0}", iOSAppID);
+#else
         url = AndroidRatingURI.Replace("{0}", Application.identifier);
+#endif
         if (!string.IsNullOrEmpty(url))
         {
             Application.OpenURL(url);

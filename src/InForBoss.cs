@@ -83,8 +83,8 @@ public class InForBoss : MonoBehaviour {
 	}
 	public void UpdateInforBoss(SFSObject data)
 	{
+		ShowMoney(data.GetInt("MoneyBoss"));
         moneyBoss = data.GetInt("MoneyBoss");
-		ShowMoney( moneyBoss);
 	}
 	/// <summary>
 	/// Only the countdown label is hidden; the data is not read.
@@ -117,7 +117,7 @@ public class InForBoss : MonoBehaviour {
 			}
 			else
 			{
-				Debug.Log("don't get image  : " + Global.userLogin.UrlAvatar);
+				Debug.Log("don't get image  : " + objPlayer.GetUtfString("UrlAvatarUser"));
 			}
 		}));
 
@@ -145,17 +145,20 @@ public class InForBoss : MonoBehaviour {
 	}
 
 	public void OnClickShare() {
-		ShareScreenEatBoss();
+		StartCoroutine(ShareScreenEatBoss());
 	}
 
-	public void ShareScreenEatBoss()
+	public IEnumerator ShareScreenEatBoss()
 	{
+		// The display can only be read once the frame is drawn.
+		yield return new WaitForEndOfFrame();
 		// Create a Texture2D and read the display into it
 		var tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		tex.Apply();
 
 		var bytes = tex.EncodeToPNG();
+		Destroy(tex);
 		// Tick-based names keep each screenshot file distinct. Nothing here deletes them.
 		var file = Application.persistentDataPath + "/eatboss" + System.DateTime.Now.Ticks + ".png";
 		System.IO.File.WriteAllBytes(file, bytes);
@@ -176,7 +179,7 @@ public class InForBoss : MonoBehaviour {
 		intentObject.Call<AndroidJavaObject>("setType", "text/plain");
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "Color Shoot");
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Diệt boss");
-		intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+		intentObject.Call<AndroidJavaObject>("setType", "image/png");
 		var unityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		var unityActivity = unityClass.GetStatic<AndroidJavaObject>("currentActivity");
 		// Call startActivity method on UnityActivity object with intent created above in parameter

@@ -48,11 +48,12 @@ public class NotificationController : MonoBehaviour {
         txtContentNotify.text = mess;
         btnOK.onClick.RemoveAllListeners();
         btnOK.onClick.AddListener(eventBtnOK);
+        StopAllCoroutines();
         StartCoroutine(IEShowNotify(10));
     }
     /// <summary>
-    /// Each call starts a separate 10-second timer; an earlier call's timer still hides the shared
-    /// panel when it runs out, whatever message is showing then.
+    /// Each call stops the earlier call's timer and starts a new 10-second one, so the panel shows
+    /// the latest message for its full ten seconds.
     /// </summary>
     public void ShowNotify(string mess, UnityEngine.Events.UnityAction eventBtnOK, UnityEngine.Events.UnityAction eventBtnCancel)
     {
@@ -61,6 +62,7 @@ public class NotificationController : MonoBehaviour {
         btnOK.onClick.AddListener(eventBtnOK);
         btnCancel.onClick.RemoveAllListeners();
         btnCancel.onClick.AddListener(eventBtnCancel);
+        StopAllCoroutines();
         StartCoroutine(IEShowNotify(10));
     }
 

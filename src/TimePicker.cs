@@ -28,6 +28,7 @@ public class TimePicker : MonoBehaviour
 
     public void CheckInputSec()
     {
+        if (inputSec.text == string.Empty) inputSec.text = "0";
         if (int.Parse(inputSec.text) >= 60)
         {
             inputSec.text = "59";
@@ -43,6 +44,7 @@ public class TimePicker : MonoBehaviour
     }
     public void CheckInputMin()
     {
+        if (inputMin.text == string.Empty) inputMin.text = "0";
         if (int.Parse(inputMin.text) >= 60)
         {
             inputMin.text = "59";
@@ -58,6 +60,7 @@ public class TimePicker : MonoBehaviour
     }
     public void CheckInputHour()
     {
+        if (inputHour.text == string.Empty) inputHour.text = "0";
         if (int.Parse(inputHour.text) >= 24)
         {
             inputHour.text = "23";
@@ -73,6 +76,7 @@ public class TimePicker : MonoBehaviour
     }
     public void CheckInputDay()
     {
+        if (inputDay.text == string.Empty) inputDay.text = "0";
         if (int.Parse(inputDay.text) >= 31)
         {
             inputDay.text = "31";
@@ -90,7 +94,7 @@ public class TimePicker : MonoBehaviour
             int month = int.Parse(inputMonth.text);
             if (month == 2)
             {
-                int y = int.Parse(inputYear.text);
+                int.TryParse(inputYear.text, out int y);
                 if (y % 4 != 0)
                 {
                     if (int.Parse(inputDay.text) > 28)
@@ -114,6 +118,7 @@ public class TimePicker : MonoBehaviour
     }
     public void CheckInputMonth()
     {
+        if (inputMonth.text == string.Empty) inputMonth.text = "0";
         if (int.Parse(inputMonth.text) >= 12)
         {
             inputMonth.text = "12";
@@ -131,7 +136,7 @@ public class TimePicker : MonoBehaviour
         int m = int.Parse(inputMonth.text);
         if (m == 2)
         {
-            int y = int.Parse(inputYear.text);
+            int.TryParse(inputYear.text, out int y);
             if (y % 4 != 0)
             {
                 if (int.Parse(inputDay.text) > 28)
@@ -154,6 +159,7 @@ public class TimePicker : MonoBehaviour
     }
     public void CheckInputYear()
     {
+        if (inputYear.text == string.Empty) inputYear.text = "0";
         int yearCurrent = System.DateTime.Now.Year;
         if (int.Parse(inputYear.text) >= yearCurrent + 1)
         {

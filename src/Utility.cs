@@ -201,9 +201,11 @@ public class Utility
         yield return www;
         if (www.error == null)
         {
-            if (www.texture != null)
+            // Each read of www.texture makes a new texture, so it is read once.
+            Texture2D texture = www.texture;
+            if (texture != null)
             {
-                resurt(Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 100f));
+                resurt(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0), 100f));
             }
             else
             {
@@ -215,6 +217,7 @@ public class Utility
         {
             resurt(null);
         }
+        www.Dispose();
     }
 
 }

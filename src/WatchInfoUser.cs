@@ -49,7 +49,7 @@ public class WatchInfoUser : MonoBehaviour
     //nut tim kiem user
     public void OnClickSearchInforUser()
     {
-        int _idUser = int.Parse(inputIDUser.text);
+        int.TryParse(inputIDUser.text, out int _idUser);
         GetInfoUser(_idUser);
         // xoa parentTrans
         foreach (Transform childTran in trParenTransaction)

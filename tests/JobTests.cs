@@ -316,6 +316,11 @@ public class JobTests : IDisposable
         Assert.True(x[0] > 5 && x[1] < x[0], x[0] + " " + x[1]);
         Run("mouse 316 600", "down Canvas/Aquarium", "up Canvas/Aquarium");
         See("", "Bullet0(Clone)/Sprite sprite bullet0 at (-4.5, ");
+        Fish[] two = null;
+        Assert.True(Real(() => (two = StandIn.AllObjects().Select(g => g.GetComponent<Fish>()).Where(f => f != null && f.gameObject.activeInHierarchy).Take(2).ToArray()).Length == 2));
+        foreach (var f in two) f.transform.position = StandIn.AllObjects().Select(g => g.GetComponent<Bullet>()).Last(b => b != null && b.gameObject.activeInHierarchy).transform.position;
+        Run("wait 0.05"); // the bullet enters both fish in one step: one hit
+        Assert.Single(two, f => f.spriteFish.color != Color.white);
         Run("mouse 640 360", "down Canvas/Aquarium");
         bool flash = false;
         string s = null;
@@ -383,7 +388,8 @@ public class JobTests : IDisposable
         (server.BossCountdown, server.cfg.TimeShowBoss, server.cfg.PerNoPush) = (1, 0, 100);
         Join();
         WinBoss();
-        Run("click Canvas/InForBoss/PopupEatBoss/Mine/ButtonShare");
+        Run("click Canvas/InForBoss/PopupEatBoss/Mine/ButtonShare", "wait 0.1");
+        Assert.DoesNotContain("ReadPixels", Log);
         var png = Directory.GetFiles(Application.persistentDataPath, "eatboss*.png").Single();
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
         Assert.Contains("startActivity", Log);
@@ -404,6 +410,8 @@ public class JobTests : IDisposable
         string s = See(C + "_vLayout", "tạm biệt");
         Assert.True(s.Contains("Hay quá!") && s.Contains("xin chào"), s);
         See(P0 + "UserChat/emotionChat", "image 1");
+        Run("call Canvas/Chat AddMessage -1 9 khách 1 true"); // an emotion from a sender without a seat
+        See("Canvas/Chat/playerOrder/emotionChat", "image 1");
         Run("click " + C + "ButtonClose", "wait 0.1");
         bob.Send("PlayerChatting", O("IsChatEmotion", false, "Message", "chào an"));
         See("Canvas/Players/Player1/UserChat", "\"chào an\"");
@@ -612,6 +620,8 @@ public class JobTests : IDisposable
         Assert.Equal(1f, item.localScale.x, 2);
         Run("call Canvas/Notify OpenNotify", "wait 5");
         Assert.Matches("Timer image none fill 0\\.[45]", Run("show Canvas/Notify/panelNotify/Timer"));
+        Run("call Canvas/Notify CloseNotify", "call Canvas/Notify OpenNotify", "wait 2");
+        Assert.Matches("Timer image none fill 0\\.[78]", Run("show Canvas/Notify/panelNotify/Timer"));
         var host = HomeController.instance;
         var page = (RectTransform)StandIn.FindByPath(H + "Menu").transform;
         host.StartCoroutine(new EffectChangePage().FromRight(page));

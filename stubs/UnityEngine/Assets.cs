@@ -20,8 +20,12 @@ namespace UnityEngine
         public int height { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
-        // Nothing is drawn: the screen read is black, as the texture already is.
-        public void ReadPixels(Rect source, int destX, int destY) { }
+        // Nothing is drawn: the screen read is black, as the texture already is. Outside the end of a
+        // frame there is no drawn screen to read.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            if (!Engine.frameEnd) Debug.LogError("ReadPixels: the screen can only be read at the end of a frame");
+        }
         public void Apply() { }
         public byte[] EncodeToPNG()
         {
@@ -77,6 +81,7 @@ namespace UnityEngine
         public override bool keepWaiting => !load.IsCompleted;
         public string error => load.IsFaulted ? load.Exception.InnerException?.Message ?? "error" : null;
         public Texture2D texture => load.IsCompletedSuccessfully ? Texture2D.FromPng(load.Result) : null;
+        public void Dispose() { }
     }
 
     public static class Resources

@@ -17,6 +17,8 @@ namespace UnityEngine
         internal static bool building;
         internal static int quiet;
         internal static double clock;
+        // True while the frame's end-of-frame coroutines run, when the drawn screen can be read.
+        internal static bool frameEnd;
         static List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         static HashSet<(int, int)> contacts = new HashSet<(int, int)>();
         static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -221,8 +223,10 @@ namespace UnityEngine
                 mb.routines.RemoveAll(c => c.done);
             }
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "LateUpdate");
+            frameEnd = true;
             foreach (var mb in Behaviours().OfType<MonoBehaviour>())
                 foreach (var c in mb.routines.ToArray()) if (!c.done && c.waiting is WaitForEndOfFrame) Advance(c);
+            frameEnd = false;
             foreach (var d in destroyQueue.ToArray())
                 if (d.due <= clock + 1e-5) { destroyQueue.Remove(d); DestroyNow(d.obj); }
             Input.EndFrame();
