@@ -82,7 +82,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J01_LoginRotatesServersRefusesEmptyNameAndOpensHome()
+    public void LoginRotatesServersRefusesEmptyNameAndOpensHome()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -99,7 +99,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J02_HomeHeaderBonusMailBadgeCardButtonAndAdsTint()
+    public void HomeHeaderBonusMailBadgeCardButtonAndAdsTint()
     {
         server.cfg.GetCard = false;
         string s = Home("hung");
@@ -118,7 +118,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J03_PlayJoinsARoomAndOpensGamePlay()
+    public void PlayJoinsARoomAndOpensGamePlay()
     {
         Home("an");
         Run("click Canvas/Home/Menu/ButtonPlay");
@@ -128,7 +128,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J04_EventCodeRewardsOnceAndFindCodeOpensTheEventPage()
+    public void EventCodeRewardsOnceAndFindCodeOpensTheEventPage()
     {
         Home("an");
         See("Canvas/Event/panelEvent/textNameEvent", "Khai trương");
@@ -142,7 +142,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J05_AdPaysUnderTenThousandThenClientRefuses()
+    public void AdPaysUnderTenThousandThenClientRefuses()
     {
         Home("lan");
         Run("click Canvas/Home/Menu/ButtonAds");
@@ -161,7 +161,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J06_RankingShowsTopPlayersByMoney()
+    public void RankingShowsTopPlayersByMoney()
     {
         Home("an");
         Run("click Canvas/Home/Menu/ButtonRanking");
@@ -170,7 +170,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J07_MailBadgeCountsUnreadAndOpeningMarksRead()
+    public void MailBadgeCountsUnreadAndOpeningMarksRead()
     {
         Home("minh");
         See(H + "Menu/ButtonMail/textMailUnread", "\"2\"");
@@ -181,7 +181,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J08_ShopUnpaidAlertsCardRefusedPaidCountsUp()
+    public void ShopUnpaidAlertsCardRefusedPaidCountsUp()
     {
         Home("an");
         Run("click Canvas/Home/Menu/ButtonShop", "click Canvas/Shop/panelPurchase/Products/coin_20k");
@@ -197,7 +197,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J09_RewardScreenOpensRatingAndFanPageOpenTheirAddresses()
+    public void RewardScreenOpensRatingAndFanPageOpenTheirAddresses()
     {
         Home("an");
         Run("click Canvas/Home/Menu/ButtonReward", "click Canvas/Home/Menu/ButtonRating", "click Canvas/Home/Menu/ButtonFanpage");
@@ -207,7 +207,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J10_NoticesShowAsDialogsTypeOneOpensShopTopBannerLinks()
+    public void NoticesShowAsDialogsTypeOneOpensShopTopBannerLinks()
     {
         Home("an");
         var raise = typeof(SmartFox).GetMethod("Raise", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -271,7 +271,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J11_RoomShowsMapSeatedPlayersAndToastsArrivalsAndDepartures()
+    public void RoomShowsMapSeatedPlayersAndToastsArrivalsAndDepartures()
     {
         var bob = Seat("bob");
         Join();
@@ -289,7 +289,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J12_FishSwimAlongTheirPathsAndLeaveAtTheEnd()
+    public void FishSwimAlongTheirPathsAndLeaveAtTheEnd()
     {
         Join();
         string s = null;
@@ -301,7 +301,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J13_ShootAimBounceHitEatAndOutOfMoney()
+    public void ShootAimBounceHitEatAndOutOfMoney()
     {
         Join();
         Run("enter Canvas/Aquarium");
@@ -338,7 +338,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J14_ChangeGunWrapsAndEveryClientShowsIt()
+    public void ChangeGunWrapsAndEveryClientShowsIt()
     {
         Join();
         var bob = Seat("bob");
@@ -352,7 +352,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J15_BossCountdownPotWinsAndLeaving()
+    public void BossCountdownPotWinsAndLeaving()
     {
         (server.BossCountdown, server.cfg.TimeShowBoss) = (1, 0);
         Join();
@@ -383,7 +383,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J16_ShareABossWinWritesAScreenshotAndSendsTheIntent()
+    public void ShareABossWinWritesAScreenshotAndSendsTheIntent()
     {
         (server.BossCountdown, server.cfg.TimeShowBoss, server.cfg.PerNoPush) = (1, 0, 100);
         Join();
@@ -397,7 +397,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J17_ChatPhrasesEmotionsTypedMessagesBubblesListAndUnreadCount()
+    public void ChatPhrasesEmotionsTypedMessagesBubblesListAndUnreadCount()
     {
         Join();
         var bob = Seat("bob");
@@ -419,7 +419,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J18_EscapeLeavesToHomeLostConnectionGoesToLogin()
+    public void EscapeLeavesToHomeLostConnectionGoesToLogin()
     {
         Join();
         var bob = Seat("bob");
@@ -436,7 +436,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J19_SoundsPlayAndSwitchesAreKept()
+    public void SoundsPlayAndSwitchesAreKept()
     {
         Start();
         Run("wait 0.1");
@@ -467,7 +467,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J20_AdminToolLoadsRewardsEventsConfigAndSwitchesTabs()
+    public void AdminToolLoadsRewardsEventsConfigAndSwitchesTabs()
     {
         Home("admin", "--admin");
         Run("click Canvas/ToolAdmin/ButtonAdmin");
@@ -483,7 +483,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J21_RewardReviewTemplatesChecksAcceptRefuseAndAutoSwitch()
+    public void RewardReviewTemplatesChecksAcceptRefuseAndAutoSwitch()
     {
         Home("admin", "--admin");
         Run("click Canvas/ToolAdmin/ButtonAdmin");
@@ -512,7 +512,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J22_GameConfigRefusesBadRatesSavesAndEditsVipList()
+    public void GameConfigRefusesBadRatesSavesAndEditsVipList()
     {
         Home("admin", "--admin");
         const string C = T + "TabConfig/";
@@ -536,7 +536,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J23_EventsCreateSelectCodeListAndDelete()
+    public void EventsCreateSelectCodeListAndDelete()
     {
         Home("admin", "--admin");
         const string E = T + "TabEvent/";
@@ -559,7 +559,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J24_PlayerLookupShowsInfoTransactionsOrdersAndAddsMoney()
+    public void PlayerLookupShowsInfoTransactionsOrdersAndAddsMoney()
     {
         Home("admin", "--admin");
         const string U = T + "TabUser/", W = U + "panelWatchInforUser";
@@ -576,7 +576,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J25_TopNoticeNeedsTextAndAddressAndTestMailIsStored()
+    public void TopNoticeNeedsTextAndAddressAndTestMailIsStored()
     {
         Home("admin", "--admin");
         const string N = T + "TabNotify/";
@@ -593,7 +593,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J26_MeshEffectsInHomeAndAddedFromTheConsole()
+    public void MeshEffectsInHomeAndAddedFromTheConsole()
     {
         Home("an");
         string g = Run("mesh Canvas/Home/Header"), t = Run("mesh Canvas/Home/Header/Title");
@@ -607,7 +607,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J27_EffectsPopSwapDrainSlideTickFadeAndTint()
+    public void EffectsPopSwapDrainSlideTickFadeAndTint()
     {
         Home("an");
         const string E = H + "Menu/ButtonEvent";
@@ -653,7 +653,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J28_DialogsCannedFloatingToastAndTenSecondNotice()
+    public void DialogsCannedFloatingToastAndTenSecondNotice()
     {
         Home("an");
         Run("call AlertDialog.AlertNotEnoughMoney");
@@ -672,7 +672,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J29_LuckyWheelShowsItsConditionPanelAndOkClosesIt()
+    public void LuckyWheelShowsItsConditionPanelAndOkClosesIt()
     {
         Home("an");
         Run("click Canvas/Home/Menu/ButtonWheel", "click Canvas/Roll/ButtonRoll");
@@ -682,7 +682,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J30_ToolsSceneLogsPathsAndBossGroupAsJson()
+    public void ToolsSceneLogsPathsAndBossGroupAsJson()
     {
         Start("--scene", "Tools");
         Run("wait 0.1");
@@ -692,7 +692,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J31_SetConfigGameAppliesThePlayerSettingsOnStart()
+    public void SetConfigGameAppliesThePlayerSettingsOnStart()
     {
         (Application.targetFrameRate, Application.runInBackground, Screen.sleepTimeout) = (-1, false, SleepTimeout.SystemSetting);
         Start();
