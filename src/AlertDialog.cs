@@ -119,7 +119,7 @@ public class AlertDialog : MonoBehaviour
 
     public IEnumerator EffectShowAlertGame(string _mess)
     {
-        GameObject alert = Instantiate(prefabAlertGame.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject alert = Instantiate(prefabAlertGame, new Vector3(0, 0, 0), Quaternion.identity);
         // Setting transform.parent keeps the world position, which is why the scale and local
         // position are set explicitly right after.
         alert.transform.parent = this.transform;

@@ -100,8 +100,7 @@ public class Bullet : MonoBehaviour {
 	/// </summary>
 	public void Showparticle()
 	{
-		var pos = transform.position;
-		GameObject objTemp = Instantiate(objNet, pos, transform.rotation);
+		GameObject objTemp = Instantiate(objNet, transform.position, transform.rotation);
 		objTemp.SetActive(true);
 		Destroy(objTemp, .7f);
 	}

@@ -25,7 +25,7 @@ public class EffectManager : MonoBehaviour
     }
     IEnumerator IEEffectEatFish(Player player, int _money, Vector3 posStart)
     {
-        Text textEffect = Instantiate(pfTextEatFish) as Text;
+        Text textEffect = Instantiate(pfTextEatFish);
         textEffect.text = Utility.ConvertMoneyFormat(_money);
         textEffect.gameObject.SetActive(true);
         textEffect.transform.position = posStart;

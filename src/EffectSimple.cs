@@ -48,12 +48,10 @@ public class EffectSimple {
         long valueEveryTime = valueAdd / 300;
         for (int i = 1; i < 20; i++)
         {
-            long tempVEC = valueEveryTime;
-            tempVEC = tempVEC * i;
             if(increase)
-                valueText += tempVEC;
+                valueText += valueEveryTime * i;
             else
-                valueText -= tempVEC;
+                valueText -= valueEveryTime * i;
             txt.text = Utility.ConvertMoneyFormat(valueText);
             yield return new WaitForSeconds(0.04f);
         }

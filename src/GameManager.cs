@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour {
 
     void OnConnectionLost(BaseEvent evt) {
         Debug.Log("RemoveAllEventListeners");
-        Debug.Log("Connection was lost, Reason: " + (string)evt.Params["reason"]);
+        Debug.Log("Connection was lost, Reason: " + evt.Params["reason"]);
         SmartFoxConnection.Connection.RemoveAllEventListeners();
         SmartFoxConnection.Connection = null;
         AlertDialog.Instance.ShowDisconect("Mất kết nối", "Bạn bị mất kết nối", () => {

@@ -75,7 +75,6 @@ public class GlobalGame : MonoBehaviour {
     /// <param name="_idFish"></param>
     /// <returns></returns>
     public Fish GetFish(int _idFish) {
-        Fish fish = dirFish[_idFish];
         return dirFish[_idFish];
     }
 }

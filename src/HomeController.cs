@@ -155,9 +155,7 @@ public class HomeController : MonoBehaviour
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         for (int i = 0; i < Size; i++)
         {
-            char ch;
-            ch = Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65)));
-            builder.Append(ch);
+            builder.Append(Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65))));
         }
         return builder.ToString();
     }

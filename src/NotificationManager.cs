@@ -108,7 +108,7 @@ public class NotificationManager : MonoBehaviour {
             case "CharngingCard":
                 // The top-up amount is animated only while the Home scene is current; elsewhere
                 // the response is dropped.
-                if (Scenes.CURRENTSCENE.Equals("Home"))
+                if (Scenes.CURRENTSCENE.Equals(Scenes.SCENCE_HOME))
                 {
                     long moneyAdd = detail.GetLong("money_user");
                     HomeController.instance.EffectAddMoney(moneyAdd);

@@ -188,9 +188,7 @@ public class TimePicker : MonoBehaviour
             int min = int.Parse(inputMin.text);
             int hour = int.Parse(inputHour.text);
 
-            System.DateTime dt = new System.DateTime(year, month, day, hour, min, sec);
-            long timeStart = dt.Ticks;
-            return timeStart;
+            return new System.DateTime(year, month, day, hour, min, sec).Ticks;
         }
         set
         {

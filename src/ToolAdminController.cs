@@ -202,7 +202,7 @@ public class ToolAdminController : MonoBehaviour
         }
         foreach(int _idUseVip in arrIdUser)
         {
-            GameObject newItem = Instantiate(prefabUserVIP).gameObject;
+            GameObject newItem = Instantiate(prefabUserVIP);
             newItem.transform.SetParent(parentUserVip);
             newItem.transform.Find("TextIdUser").GetComponent<Text>().text = _idUseVip.ToString();
             // The foreach variable is fresh on each iteration, so each row's remove button

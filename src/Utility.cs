@@ -61,11 +61,9 @@ public class Utility
     public static void LoadIconGame()
     {
         listIconGame = new Dictionary<int, Sprite>();
-        int cout = 1;
         foreach (var item in Resources.LoadAll<Sprite>("ICONGAME"))
         {
             listIconGame.Add(int.Parse(item.name), item);
-            cout++;
         }
     }
 
@@ -110,9 +108,7 @@ public class Utility
 
     public static string ConvertLevel(int score)
     {
-        string result = string.Empty;
-        result = (score / 100).ToString();
-        return result;
+        return (score / 100).ToString();
     }
     public static string FormatNameUser(string name)
     {
@@ -141,7 +137,7 @@ public class Utility
     }
     public static long ConvertTimePHPToCShare(int _timePHP)
     {
-        return ((long)_timePHP) * TimeSpan.TicksPerSecond + DateTime.Parse("01/01/1970 07:00:00").Ticks;
+        return _timePHP * TimeSpan.TicksPerSecond + DateTime.Parse("01/01/1970 07:00:00").Ticks;
     }
     public static string ConvertStringTimePHPToCShare(long _timePHP)
     {
@@ -186,8 +182,7 @@ public class Utility
     }
     public static float AngleTarget(Vector3 posStart, Vector3 posEnd)
     {
-        float angle = (Mathf.Atan2(posEnd.y - posStart.y, posEnd.x - posStart.x)) * Mathf.Rad2Deg;
-        return angle;
+        return Mathf.Atan2(posEnd.y - posStart.y, posEnd.x - posStart.x) * Mathf.Rad2Deg;
     }
     public static Quaternion EulerQuaternion(Vector3 posStart, Vector3 posEnd)
     {
