@@ -20,7 +20,7 @@ public class Aquarium : MonoBehaviour, IPointerDownHandler,IPointerUpHandler ,IP
     /// <summary>
     /// Static, so it is shared by every Aquarium: true while the pointer is over any of them.
     /// </summary>
-    public static bool isBeach;
+    public static bool isPointerOver;
 
     #region EventSystems
 
@@ -52,11 +52,11 @@ public class Aquarium : MonoBehaviour, IPointerDownHandler,IPointerUpHandler ,IP
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        isBeach = true;
+        isPointerOver = true;
     }
     public void OnPointerExit(PointerEventData eventData)
     {
-        isBeach = false;
+        isPointerOver = false;
     }
     #endregion
 }

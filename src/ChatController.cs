@@ -53,13 +53,13 @@ public class ChatController : MonoBehaviour
     {
         foreach (var simpleChat in simpleChats)
         {
-            GameObject obg = Instantiate(prefabSimpleChat);
-            obg.transform.parent = tfParenSimpleChat;
-            obg.transform.localScale = new Vector3(1f, 1f, 1f);
-            obg.SetActive(true);
+            GameObject obj = Instantiate(prefabSimpleChat);
+            obj.transform.parent = tfParenSimpleChat;
+            obj.transform.localScale = new Vector3(1f, 1f, 1f);
+            obj.SetActive(true);
 
-            obg.transform.GetComponentInChildren<Text>().text = simpleChat;
-            obg.transform.GetComponent<Button>().onClick.AddListener(() => { OnClickSimpleChat(simpleChat); });
+            obj.transform.GetComponentInChildren<Text>().text = simpleChat;
+            obj.transform.GetComponent<Button>().onClick.AddListener(() => { OnClickSimpleChat(simpleChat); });
         }
     }
 
@@ -75,13 +75,13 @@ public class ChatController : MonoBehaviour
        
         foreach (Sprite spr in emotionChat)
         {
-            GameObject obg = Instantiate(prefabEmotionChat);
-            obg.transform.parent = tfParentEmotionChat;
-            obg.transform.localScale = new Vector3(1f, 1f, 1f);
-            obg.SetActive(true);
+            GameObject obj = Instantiate(prefabEmotionChat);
+            obj.transform.parent = tfParentEmotionChat;
+            obj.transform.localScale = new Vector3(1f, 1f, 1f);
+            obj.SetActive(true);
 
-            obg.transform.GetComponent<Image>().sprite = spr;
-            obg.transform.GetComponent<Button>().onClick.AddListener(() => { OnClickEmotionChat(spr.name); });
+            obj.transform.GetComponent<Image>().sprite = spr;
+            obj.transform.GetComponent<Button>().onClick.AddListener(() => { OnClickEmotionChat(spr.name); });
         }
     }
 

@@ -11,7 +11,7 @@ public class EffectTwoImage : MonoBehaviour
 
     public Sprite spr1, spr2;
     Image img;
-    bool f;
+    bool showFirst;
     public float speed = 0.3f;
     void Awake()
     {
@@ -22,7 +22,7 @@ public class EffectTwoImage : MonoBehaviour
     {
         // Resetting the flag makes each enable start on spr1; Unity stops the coroutine when the
         // object is deactivated.
-        f = true;
+        showFirst = true;
         StartCoroutine(ChangeTwoImage());
     }
 
@@ -30,11 +30,11 @@ public class EffectTwoImage : MonoBehaviour
     {
         while (true)
         {
-            if (f)
+            if (showFirst)
                 img.sprite = spr1;
             else
                 img.sprite = spr2;
-            f = !f;
+            showFirst = !showFirst;
             yield return new WaitForSeconds(speed);
         }
     }

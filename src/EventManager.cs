@@ -47,9 +47,9 @@ public class EventManager : MonoBehaviour
         {
             Destroy(item.gameObject);
         }
-        ISFSArray Fishs = data.GetSFSArray("KeyAllEvent");
+        ISFSArray events = data.GetSFSArray("KeyAllEvent");
         List<ModelEvent> list = new List<ModelEvent>();
-        foreach (SFSObject item in Fishs)
+        foreach (SFSObject item in events)
         {
             ModelEvent model = Instantiate<ModelEvent>(prefabEvent);
             model.transform.SetParent(parentEvent);
@@ -58,7 +58,7 @@ public class EventManager : MonoBehaviour
             model.transform.localScale = new Vector3(1, 1, 1);
             list.Add(model);
         }
-        if (Fishs.Count > 0)
+        if (events.Count > 0)
         {
             btnEvent.SetActive(true);
         }

@@ -75,9 +75,9 @@ public class EventMangerAdmin : MonoBehaviour
         {
             Destroy(item.gameObject);
         }
-        ISFSArray Fishs = data.GetSFSArray("KeyAllEvent");
+        ISFSArray events = data.GetSFSArray("KeyAllEvent");
         List<ModelEvent> list = new List<ModelEvent>();
-        foreach (SFSObject item in Fishs)
+        foreach (SFSObject item in events)
         {
             ModelEvent model = Instantiate<ModelEvent>(prefabEvent);
             model.transform.SetParent(parentEvent);

@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
             sfConnectObj.ProcessEvents();
         }
 
-        if (Aquarium.isBeach) {
+        if (Aquarium.isPointerOver) {
             var mousePos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 4.5f));
             players[myOrder].SetOriented(mousePos);
         }

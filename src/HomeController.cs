@@ -165,11 +165,11 @@ public class HomeController : MonoBehaviour
         textNameUser.text = Global.userLogin.UserName;
         textMoneyUser.text = Utility.ConvertMoneyFormat(Global.userLogin.Money);
         textIDUser.text = "ID: " + Global.userLogin.IdUser;
-        StartCoroutine(Utility.IELoadSprite(Global.userLogin.UrlAvatar, resurt =>
+        StartCoroutine(Utility.IELoadSprite(Global.userLogin.UrlAvatar, result =>
         {
-            if (resurt != null)
+            if (result != null)
             {
-                imageAvatar.sprite = resurt;
+                imageAvatar.sprite = result;
             }
             else
             {

@@ -109,11 +109,11 @@ public class InForBoss : MonoBehaviour {
 		textNameUser.text = objPlayer.GetUtfString("NameUser");
 		// The avatar loads asynchronously. If it fails, the previous sprite stays and a log line
 		// is written.
-		StartCoroutine(Utility.IELoadSprite(objPlayer.GetUtfString("UrlAvatarUser"), (Sprite resurt) => {
-			if (resurt != null)
+		StartCoroutine(Utility.IELoadSprite(objPlayer.GetUtfString("UrlAvatarUser"), (Sprite result) => {
+			if (result != null)
 			{
 
-				imgAvatar.sprite = resurt;
+				imgAvatar.sprite = result;
 			}
 			else
 			{

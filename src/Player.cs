@@ -71,9 +71,9 @@ public class Player : MonoBehaviour {
         set {
             if (urlAvatar != value) {
                 urlAvatar = value;
-                StartCoroutine(Utility.IELoadSprite(urlAvatar, (Sprite resurt) => {
-                    if (resurt != null) {
-                        imageAvataUser.sprite = resurt;
+                StartCoroutine(Utility.IELoadSprite(urlAvatar, (Sprite result) => {
+                    if (result != null) {
+                        imageAvataUser.sprite = result;
                     } else {
                         Debug.Log("don't get image  : " + urlAvatar);
                     }

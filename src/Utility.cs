@@ -190,7 +190,7 @@ public class Utility
         return Quaternion.Euler(0, 0, angle - 90);
     }
 
-    public static IEnumerator IELoadSprite(string urlImage, System.Action<Sprite> resurt)
+    public static IEnumerator IELoadSprite(string urlImage, System.Action<Sprite> result)
     {
         WWW www = new WWW(urlImage);
         yield return www;
@@ -200,17 +200,17 @@ public class Utility
             Texture2D texture = www.texture;
             if (texture != null)
             {
-                resurt(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0), 100f));
+                result(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0), 100f));
             }
             else
             {
-                resurt(null);
+                result(null);
             }
 
         }
         else
         {
-            resurt(null);
+            result(null);
         }
         www.Dispose();
     }

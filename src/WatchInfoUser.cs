@@ -99,11 +99,11 @@ public class WatchInfoUser : MonoBehaviour
         textMoneyCard.text= Utility.ConvertMoneyFormat(_data.GetLong("money_put_card"));
         textMoneyIAP.text = Utility.ConvertMoneyFormat(_data.GetLong("money_iap"));
         textMoneyGetCard.text = Utility.ConvertMoneyFormat(_data.GetLong("money_get_card"));
-        StartCoroutine(Utility.IELoadSprite(_data.GetUtfString("url_avatar"), (Sprite resurt) =>
+        StartCoroutine(Utility.IELoadSprite(_data.GetUtfString("url_avatar"), (Sprite result) =>
         {
-            if (resurt != null)
+            if (result != null)
             {
-                imageUser.sprite = resurt;
+                imageUser.sprite = result;
             }
         }));
         int _idUser = int.Parse(inputIDUser.text);
