@@ -15,7 +15,7 @@ public static class Game
     {
         string servers = "127.0.0.1:9933", data = "data";
         admin = false;
-        startScene = Scenes.SCENECE_LOGIN;
+        startScene = Scenes.SCENE_LOGIN;
         for (int i = 0; i < args.Length; i++)
         {
             string a = args[i];
@@ -35,12 +35,12 @@ public static class Game
         ServerDefine.listServer = list;
         Application.persistentDataPath = Path.GetFullPath(data);
         Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
-        StandIn.RegisterScene(Scenes.SCENECE_LOGIN, LoginScene.Build);
-        StandIn.RegisterScene(Scenes.SCENCE_HOME, HomeScene.Build);
-        StandIn.RegisterScene(Scenes.SCENCE_GAME_PLAY, GamePlayScene.Build);
+        StandIn.RegisterScene(Scenes.SCENE_LOGIN, LoginScene.Build);
+        StandIn.RegisterScene(Scenes.SCENE_HOME, HomeScene.Build);
+        StandIn.RegisterScene(Scenes.SCENE_GAME_PLAY, GamePlayScene.Build);
         StandIn.RegisterScene("Tools", ToolsScene.Build);
         if (Array.IndexOf(new[] { "Login", "Home", "GamePlay", "Tools" }, startScene) < 0) throw new ArgumentException(usage);
-        if (startScene == Scenes.SCENCE_HOME || startScene == Scenes.SCENCE_GAME_PLAY) Scenes.CURRENTSCENE = startScene;
+        if (startScene == Scenes.SCENE_HOME || startScene == Scenes.SCENE_GAME_PLAY) Scenes.CURRENTSCENE = startScene;
     }
 
     public static int Main(string[] args)

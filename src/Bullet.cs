@@ -17,10 +17,10 @@ public class Bullet : MonoBehaviour {
 	int colliderNumber;
 	bool hitFish;
 	public GameObject objNet;
-	public void SetInforBullet(int _idBuller,int _typeBuller, Player _player)
+	public void SetInforBullet(int _idBullet,int _typeBullet, Player _player)
 	{
-		this.idBullet = _idBuller;
-		this.typeBullet = _typeBuller;
+		this.idBullet = _idBullet;
+		this.typeBullet = _typeBullet;
 		this.player = _player;
 	}
 	void Start()

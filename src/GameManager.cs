@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour {
         instance = this;
 
         if (SmartFoxConnection.PersistentData == null) {
-            Scenes.LoadSeneceLogin();
+            Scenes.LoadSceneLogin();
         }
 
         Debug.Log("RemoveAllEventListeners");
@@ -40,7 +40,7 @@ public class GameManager : MonoBehaviour {
             InitGame(SmartFoxConnection.PersistentData);
             CreateSFS();
         } else {
-            Scenes.LoadSeneceLogin();
+            Scenes.LoadSceneLogin();
         }
     }
 
@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour {
     public void LeaveRoom() {
         SFSResponse.LeaveRoom();
         UnregisterSFSSceneCallbacks();
-        Scenes.LoadSeneceHome();
+        Scenes.LoadSceneHome();
     }
 
     /// <summary>
@@ -101,9 +101,9 @@ public class GameManager : MonoBehaviour {
             sfConnectObj = SmartFoxConnection.Connection;
 
             SmartFoxConnection.Connection.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
-            SmartFoxConnection.Connection.AddEventListener(SFSEvent.OBJECT_MESSAGE, OnObjectMesssage);
+            SmartFoxConnection.Connection.AddEventListener(SFSEvent.OBJECT_MESSAGE, OnObjectMessage);
             SmartFoxConnection.Connection.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
-            SmartFoxConnection.Connection.AddEventListener(SFSEvent.CONNECTION_RESUME, OnReconnectionResum);
+            SmartFoxConnection.Connection.AddEventListener(SFSEvent.CONNECTION_RESUME, OnReconnectionResume);
             SmartFoxConnection.Connection.AddEventListener(SFSEvent.CONNECTION_RETRY, OnReconnectionRetry);
             SmartFoxConnection.Connection.AddEventListener(SFSEvent.PING_PONG, OnPingPong);
 
@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour {
     void OnExtensionResponse(BaseEvent evt) {
         string cmd = evt.Params["cmd"] as string;
         SFSObject dataObj = evt.Params["params"] as SFSObject;
-        SFSResponse.ExcuteCMD(dataObj, cmd, this);
+        SFSResponse.ExecuteCMD(dataObj, cmd, this);
     }
 
     void OnPingPong(BaseEvent evt) {
@@ -152,12 +152,12 @@ public class GameManager : MonoBehaviour {
         SmartFoxConnection.Connection.RemoveAllEventListeners();
         SmartFoxConnection.Connection = null;
         AlertDialog.Instance.ShowDisconect("Mất kết nối", "Bạn bị mất kết nối", () => {
-            Scenes.LoadSeneceLogin();
+            Scenes.LoadSceneLogin();
         });
 
     }
 
-    void OnReconnectionResum(BaseEvent evt) {
+    void OnReconnectionResume(BaseEvent evt) {
         Debug.Log("reconnect resum");
     }
 
@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour {
         Debug.Log("reconnect retry");
     }
 
-    void OnObjectMesssage(BaseEvent evt) {
+    void OnObjectMessage(BaseEvent evt) {
         Debug.Log("OnObjectMesssage");
 
     }
@@ -267,7 +267,7 @@ public class GameManager : MonoBehaviour {
     /// khi có người chơi bắn
     /// </summary>
     /// <param name="data"></param>
-    public void EventPlayerBuller(SFSObject data) {
+    public void EventPlayerBullet(SFSObject data) {
         var x = data.GetFloat("x");
         var y = data.GetFloat("y");
         var z = data.GetFloat("z");

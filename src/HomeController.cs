@@ -51,7 +51,7 @@ public class HomeController : MonoBehaviour
         }
         else
         {
-            Scenes.LoadSeneceLogin();
+            Scenes.LoadSceneLogin();
         }
         CheckShowADS();
     }
@@ -66,7 +66,7 @@ public class HomeController : MonoBehaviour
         {
             case "PlayerJoinRoom":
                 SmartFoxConnection.PersistentData = dataObj;
-                Scenes.LoadSeneceGamePlay();
+                Scenes.LoadSceneGamePlay();
                 break;
             case "RequestDB":
                 {
@@ -146,7 +146,7 @@ public class HomeController : MonoBehaviour
         SmartFoxConnection.Connection.RemoveAllEventListeners();
         SmartFoxConnection.Connection = null;
         AlertDialog.Instance.ShowDisconect("Mất kết nối", "Bạn bị mất kết nối", ()=>{
-            Scenes.LoadSeneceLogin();
+            Scenes.LoadSceneLogin();
         });
     }
     string RandomString(int Size)

@@ -38,11 +38,7 @@ public class KeyParam {
     public const string ID_MAIL = "IdMail";
     public const string LOGIN_NAME_USER = "LoginNameUser";
     public const string LOGIN_AVATAR_URL = "LoginAvatarUrl";
-    /// <summary>
-    /// Only the string value exists at run time, so readers of this key must match
-    /// "LoginAvatarData", whatever the identifier spells.
-    /// </summary>
-    public const string LOGIN_AVATA_DATA = "LoginAvatarData";
+    public const string LOGIN_AVATAR_DATA = "LoginAvatarData";
     public const string IS_LOGIN = "IsLogin";
     public const string IS_NEW_LOGIN = "IsNewLogin";
     public const string MONEY_ADD_LOGIN = "MoneyAddLogin";
@@ -64,7 +60,7 @@ public class KeyParam {
     /// "TitleMessage", "Messager" and MESSAGE's "Message" are three separate strings that never
     /// match one another.
     /// </summary>
-    public const string TITLE_MESSEAGER = "TitleMessage";
+    public const string TITLE_MESSAGE = "TitleMessage";
     public const string MESSAGER = "Messager";
     public const string TYPE_NOTIFY = "TypeNotify";
     public const string TYPE_GUN = "TypeGun";

@@ -18,7 +18,7 @@ public class LoginController : MonoBehaviour
 
     void Awake()
     {
-        Scenes.CURRENTSCENE = Scenes.SCENECE_LOGIN;
+        Scenes.CURRENTSCENE = Scenes.SCENE_LOGIN;
     }
 
     public void OnClickLogin()
@@ -38,7 +38,7 @@ public class LoginController : MonoBehaviour
 
     void Connect()
     {
-        SeverConnect sv = ServerDefine.GetSever;
+        SeverConnect sv = ServerDefine.GetServer;
         sfs = new SmartFox();
         sfs.AddEventListener(SFSEvent.CONNECTION, OnConnection);
         sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
@@ -74,7 +74,7 @@ public class LoginController : MonoBehaviour
             SFSObject obj = new SFSObject();
             obj.PutInt(KeyParam.TYPE_LOGIN, Global.TYPE_LOGIN_DEVICE);
             obj.PutUtfString(KeyParam.LOGIN_NAME_USER, inputName.text);
-            sfs.Send(new LoginRequest(inputName.text, "", ServerDefine.GetSever.ZONE, obj));
+            sfs.Send(new LoginRequest(inputName.text, "", ServerDefine.GetServer.ZONE, obj));
             return;
         }
         RemoveListeners();
@@ -107,7 +107,7 @@ public class LoginController : MonoBehaviour
         Global.isActiveIAP = data.GetBool(KeyParam.KeyIsActiveButtonIAP);
         Global.isActiveGetCard = data.GetBool(KeyParam.KeyIsActiveButtonGetCard);
         RemoveListeners();
-        Scenes.LoadSeneceHome();
+        Scenes.LoadSceneHome();
     }
 
     void OnLoginError(BaseEvent evt)

@@ -28,19 +28,19 @@ public class NotificationManager : MonoBehaviour {
 
     public void AddConnect()
     {
-        ConectSFS();
+        ConnectSFS();
     }
 
     void Start()
     {
-        ConectSFS();
+        ConnectSFS();
     }
 
     /// <summary>
     /// Does nothing when the connection is missing or not yet connected, so AddConnect has to be
     /// called once a connection exists if Start ran too early.
     /// </summary>
-    void ConectSFS()
+    void ConnectSFS()
     {
         if (SmartFoxConnection.IsInitialized && SmartFoxConnection.Connection.IsConnected)
         {
@@ -108,7 +108,7 @@ public class NotificationManager : MonoBehaviour {
             case "CharngingCard":
                 // The top-up amount is animated only while the Home scene is current; elsewhere
                 // the response is dropped.
-                if (Scenes.CURRENTSCENE.Equals(Scenes.SCENCE_HOME))
+                if (Scenes.CURRENTSCENE.Equals(Scenes.SCENE_HOME))
                 {
                     long moneyAdd = detail.GetLong("money_user");
                     HomeController.instance.EffectAddMoney(moneyAdd);

@@ -1,7 +1,7 @@
 /*
  * The shop panel. A product button (OnClickBuyIAP with the product id) orders it from the server
  * with CreateIAP, whose reply IAPManager pays through the store; the card top-up form sends the
- * card's type, serial and number with SFSResponse.SendCharngingCard.
+ * card's type, serial and number with SFSResponse.SendChargingCard.
  */
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -44,6 +44,6 @@ public class Purchase : MonoBehaviour
             AlertDialog.Instance.ShowAlerDialog("Vui lòng nhập đầy đủ thông tin thẻ");
             return;
         }
-        SFSResponse.SendCharngingCard(inputTypeCard.text, inputSeriCard.text, inputNumberCard.text);
+        SFSResponse.SendChargingCard(inputTypeCard.text, inputSeriCard.text, inputNumberCard.text);
     }
 }

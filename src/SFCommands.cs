@@ -29,7 +29,7 @@ public class SFCommands {
 	
 	public const string GET_INFO_REWARD = "GetInfoReward";
 	public const string USER_REQUEST_REWARD = "UserRequestReward";
-	public const string CHARNGING_CARD = "CharngingCard";
+	public const string CHARGING_CARD = "CharngingCard";
 	
 	public const string CREATE_FISH = "CreateFish";
 	/// <summary>

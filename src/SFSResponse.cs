@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class SFSResponse
 {
     static Dictionary<string, int> df;
-    public static void ExcuteCMD(SFSObject dataObj, string cmd, GameManager game)
+    public static void ExecuteCMD(SFSObject dataObj, string cmd, GameManager game)
     {
         Debug.Log(cmd);
         switch (cmd)
@@ -22,7 +22,7 @@ public class SFSResponse
                 game.EventCreateFish(dataObj);
                 break;
             case "PlayerBuller":
-                game.EventPlayerBuller(dataObj);
+                game.EventPlayerBullet(dataObj);
                 break;
             case "PlayerEatFish":
                 game.EventPlayerEatFish(dataObj);
@@ -82,8 +82,8 @@ public class SFSResponse
         obj.PutInt("TypeGun", typeGun);
         SmartFoxConnection.SendReadyMsg("PlayerChangeGun", obj);
     }
-    //send charnging card
-    public static void SendCharngingCard(string typeCard, string seriCard, string numberCard)
+    //send charging card
+    public static void SendChargingCard(string typeCard, string seriCard, string numberCard)
     {
         SFSObject obj = new SFSObject();
         obj.PutUtfString("type_card", typeCard);

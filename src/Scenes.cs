@@ -4,24 +4,24 @@ using UnityEngine.SceneManagement;
 public class Scenes : MonoBehaviour
 {
     //Load Scene
-    public const string SCENECE_LOGIN = "Login";
-    public const string SCENCE_HOME = "Home";
-    public const string SCENCE_GAME_PLAY = "GamePlay";
+    public const string SCENE_LOGIN = "Login";
+    public const string SCENE_HOME = "Home";
+    public const string SCENE_GAME_PLAY = "GamePlay";
     public static string CURRENTSCENE = string.Empty;
-    public static void LoadSeneceLogin()
+    public static void LoadSceneLogin()
     {
-        CURRENTSCENE = SCENECE_LOGIN;
-        SceneManager.LoadScene(SCENECE_LOGIN);
+        CURRENTSCENE = SCENE_LOGIN;
+        SceneManager.LoadScene(SCENE_LOGIN);
     }
-    public static void LoadSeneceHome()
+    public static void LoadSceneHome()
     {
-        CURRENTSCENE = SCENCE_HOME;
-        SceneManager.LoadScene(SCENCE_HOME);
+        CURRENTSCENE = SCENE_HOME;
+        SceneManager.LoadScene(SCENE_HOME);
     }
-    public static void LoadSeneceGamePlay()
+    public static void LoadSceneGamePlay()
     {
-        CURRENTSCENE = SCENCE_GAME_PLAY;
+        CURRENTSCENE = SCENE_GAME_PLAY;
         LoadingController.Instance.IsLoading = true;
-        SceneManager.LoadScene(SCENCE_GAME_PLAY);
+        SceneManager.LoadScene(SCENE_GAME_PLAY);
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Keeps a rotating list of servers whose head, read through GetSever, is the one to connect to.
+ * Keeps a rotating list of servers whose head, read through GetServer, is the one to connect to.
  * Each failed connection moves the head to the end and counts the move. Once every server has been
  * tried, the next failure shows an alert, resets the count and returns true.
  */
@@ -40,8 +40,8 @@ public class ServerDefine {
 	/// <summary>
 	/// Lấy ra server hiện tại để kết nối
 	/// </summary>
-	/// <value>The sever.</value>
-	public static SeverConnect GetSever {
+	/// <value>The server.</value>
+	public static SeverConnect GetServer {
 		get {
 			return listServer[0];
 		}

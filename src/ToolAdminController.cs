@@ -69,7 +69,7 @@ public class ToolAdminController : MonoBehaviour
     private void Start()
     {
         instance = this;
-        ConectSFS();
+        ConnectSFS();
         gameObject.SetActive(isAdmin);
     }
     public void GetAllRequestReward()
@@ -84,7 +84,7 @@ public class ToolAdminController : MonoBehaviour
         
     }
     //SFS
-    private void ConectSFS()
+    private void ConnectSFS()
     {
         // The handler is added only if the connection is already up when Start runs; otherwise no
         // reply is routed here.
