@@ -318,7 +318,8 @@ public class JobTests : IDisposable
         See("", "Bullet0(Clone)/Sprite sprite bullet0 at (-4.5, ");
         Fish[] two = null;
         Assert.True(Real(() => (two = StandIn.AllObjects().Select(g => g.GetComponent<Fish>()).Where(f => f != null && f.gameObject.activeInHierarchy).Take(2).ToArray()).Length == 2));
-        foreach (var f in two) f.transform.position = StandIn.AllObjects().Select(g => g.GetComponent<Bullet>()).Last(b => b != null && b.gameObject.activeInHierarchy).transform.position;
+        var bullet = StandIn.AllObjects().Select(g => g.GetComponent<Bullet>()).Last(b => b != null && b.gameObject.activeInHierarchy);
+        foreach (var f in two) f.transform.position = bullet.transform.position;
         Run("wait 0.05"); // the bullet enters both fish in one step: one hit
         Assert.Single(two, f => f.spriteFish.color != Color.white);
         Run("mouse 640 360", "down Canvas/Aquarium");
